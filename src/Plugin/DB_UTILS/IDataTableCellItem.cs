@@ -1,0 +1,11 @@
+using System;
+
+namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
+{
+    public interface IDataTableCellItem
+    {
+        String ColumnName { get;}
+        String Value { get; }
+        Type ValueType { get; }
+    }
+}
