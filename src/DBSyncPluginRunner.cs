@@ -297,7 +297,7 @@ namespace qualelia.DBSyncPlugin
             if (string.IsNullOrEmpty(replaceBy)) { return fName; }
             if (string.IsNullOrEmpty(toBeReplaced)) { return fName; }
 
-            List<string> lstFilePath = Path.GetDirectoryName(fName.ToLower()).Split('\\').ToList();
+            List<string> lstFilePath = Path.GetDirectoryName(fName.ToLower()).Split('\\', '/').ToList();
             List<string> lstReplFileDir = toBeReplaced.ToLower().Split('\\').ToList();
 
             string replFileDir = "";

@@ -5,7 +5,7 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
     public interface IDataTableCellItem
     {
         String ColumnName { get;}
-        String Value { get; }
+        String Value { get; set; }
         Type ValueType { get; }
     }
 }

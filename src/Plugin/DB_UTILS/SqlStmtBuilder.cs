@@ -164,7 +164,7 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
                 commandString = "ALTER TABLE " + tableName + " ADD " + columnName + " " + columnTypeString;
 
             }
-            else if (provider == DbProviderEnum.MySql || provider == DbProviderEnum.SqLite)
+            else if (provider == DbProviderEnum.MySql || provider == DbProviderEnum.SqLite || provider == DbProviderEnum.Postgres)
             {
                 commandString = nullAble ? "NULL" : "NOT NULL";
                 string columnTypeString = "INTEGER";
