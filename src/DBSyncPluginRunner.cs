@@ -43,7 +43,7 @@ namespace qualelia.DBSyncPlugin
             {
                 string messageOut = "";
                 int cncnt = 0;
-                _msgStack.ForEach(msg => { messageOut += String.Format("{0}: {1}; ", cncnt, msg.GetMessage()); });
+                _msgStack.ForEach(msg => { messageOut += String.Format("{0}: {1}; ", cncnt++, msg.GetMessage()); });
                 _msgStack.Clear();
 
                 return "invalid connection -> " + messageOut;
@@ -56,7 +56,7 @@ namespace qualelia.DBSyncPlugin
             {
                 string messageOut = "";
                 int cnt = 0;
-                _msgStack.ForEach(msg => { messageOut += String.Format("{0}: {1}; ", cnt, msg.GetMessage()); });
+                _msgStack.ForEach(msg => { messageOut += String.Format("{0}: {1}; ", cnt++, msg.GetMessage()); });
                 _msgStack.Clear();
 
                 return "index table configured -> " + messageOut;
@@ -202,7 +202,9 @@ namespace qualelia.DBSyncPlugin
                                 int progressPercVal = tableRowCount > 0 ? (int)(100 * processedRowsSum / tableRowCount * delta) : 0;
                                 int totalCompletePerc = ((int)(100 * progressValue * delta)) + progressPercVal;
                                 string msg = "last processed Timestamp: " + lastProcessedItemTimestamp.ToString() + " error on table update -  " + DBUtils.SelectColumns(validFilesDeFileId);
-                                ProgressReportMessage(this, new MessageEventArgs(Level.Verbose, string.Format("{0}: {1} % - {2}", data.Name, totalCompletePerc, msg)));
+                                ProgressReportMessage(this, new MessageEventArgs(Level.Exception, string.Format("{0}: {1} % - {2}", data.Name, totalCompletePerc, msg)));
+                                CloseOpenItemsOnFunctionEscape();
+                                return "abborted validation - database update error";
                             }
                         }
 
@@ -217,7 +219,9 @@ namespace qualelia.DBSyncPlugin
                                 int progressPercVal = tableRowCount > 0 ? (int)(100 * processedRowsSum / tableRowCount * delta) : 0;
                                 int totalCompletePerc = ((int)(100 * progressValue * delta)) + progressPercVal;
                                 string msg = "last processed Timestamp: " + lastProcessedItemTimestamp.ToString() + " error on table update -  " + DBUtils.SelectColumns(invalidFilesDeFileId);
-                                ProgressReportMessage(this, new MessageEventArgs(Level.Verbose, string.Format("{0}: {1} % - {2}", data.Name, totalCompletePerc, msg)));
+                                ProgressReportMessage(this, new MessageEventArgs(Level.Exception, string.Format("{0}: {1} % - {2}", data.Name, totalCompletePerc, msg)));
+                                CloseOpenItemsOnFunctionEscape();
+                                return "abborted validation - database update error";
                             }
                         }
 
@@ -305,13 +309,13 @@ namespace qualelia.DBSyncPlugin
             {
                 for (int i = 0; i < lstReplFileDir.Count; i++)
                 {
-                    if (string.IsNullOrEmpty(lstReplFileDir[i]))
+                    if (string.IsNullOrEmpty(lstReplFileDir[i]) && i == lstReplFileDir.Count - 1)
                     {
-                        // leaves the loop
+                        // a trailing separator leaves the loop
                         break;
                     }
 
-                    if (lstFilePath[i].Equals(lstReplFileDir[i]))
+                    if (i < lstFilePath.Count && lstFilePath[i].Equals(lstReplFileDir[i]))
                     {
                         replFileDir += lstReplFileDir[i] + "\\";
                     }

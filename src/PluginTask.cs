@@ -152,7 +152,14 @@ namespace qualelia.DBSyncPlugin
 
         public string DbPass { get; set; }
 
-        [XmlIgnore]
+        /// <summary>
+        /// the password is kept encrypted only (DbPasswordCrypted)
+        /// </summary>
+        public bool ShouldSerializeDbPass()
+        {
+            return false;
+        }
+
         public string DbPasswordCrypted
         {
 			get
@@ -236,6 +243,7 @@ namespace qualelia.DBSyncPlugin
                    task.DbUserName == this.DbUserName &&
                    task.DbPass == this.DbPass &&
                    task.DbTblName == this.DbTblName &&
+                   task.DeleteInvalidReferences == this.DeleteInvalidReferences &&
                    task.UseDirectoryReplacement == this.UseDirectoryReplacement &&
                    task.DirectoryOriginal == this.DirectoryOriginal &&
                    task.DirectoryReplace == this.DirectoryReplace &&

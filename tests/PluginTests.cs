@@ -80,6 +80,7 @@ namespace qualelia.DBSyncPlugin.Tests
 
                 string file = Path.GetTempFileName();
                 HostProgram.SaveTask(task, file);
+                Assert.DoesNotContain("secret", File.ReadAllText(file));
                 PluginTask kept = (PluginTask)HostProgram.LoadTask(HostProgram.LoadPlugin(), file);
                 Assert.True(kept.IsSame(task));
                 Assert.Equal((task.Name, true), (kept.Name, kept.DeleteInvalidReferences));
@@ -132,6 +133,9 @@ namespace qualelia.DBSyncPlugin.Tests
             Assert.True(copy.IsSame(task));
             copy.UNCPass = "other";
             Assert.False(copy.IsSame(task));
+            copy.UNCPass = task.UNCPass;
+            copy.DeleteInvalidReferences = false;
+            Assert.False(copy.IsSame(task));
 
             string crypted = task.DbPasswordCrypted;
             Assert.DoesNotContain("pässword", crypted);
@@ -145,7 +149,7 @@ namespace qualelia.DBSyncPlugin.Tests
             List<string> columns = new List<string> { "_FileId", "_FileName" };
             Assert.Equal("SELECT  TOP 100 _FileId, _FileName  FROM deFile WHERE valid is null", SqlStmtBuilder.BuildSelectionString(DbProviderEnum.MsSql, "db", "deFile", columns, 100, "valid is null"));
             Assert.Equal("SELECT deFile._FileId, deFile._FileName  FROM deFile WHERE valid is null LIMIT 100 ", SqlStmtBuilder.BuildSelectionString(DbProviderEnum.Postgres, "db", "deFile", columns, 100, "valid is null"));
-            Assert.Equal("SELECT deFile._FileId, deFile._FileName  FROM deFile WHERE  ROWNUM <= 100 AND valid is null", SqlStmtBuilder.BuildSelectionString(DbProviderEnum.Oracle, "db", "deFile", columns, 100, "valid is null"));
+            Assert.Equal("SELECT deFile._FileId, deFile._FileName  FROM deFile WHERE  ROWNUM <= 100 AND (valid is null)", SqlStmtBuilder.BuildSelectionString(DbProviderEnum.Oracle, "db", "deFile", columns, 100, "valid is null"));
             Assert.Equal("SELECT deFile._FileId, deFile._FileName  FROM deFile WHERE  ROWNUM <= 100", SqlStmtBuilder.BuildSelectionString(DbProviderEnum.Oracle, "db", "deFile", columns, 100, ""));
 
             List<IDataTableCellItem> values = new List<IDataTableCellItem> { new DataTableCellItem("valid", "1", typeof(int)), new DataTableCellItem("note", "it's", typeof(string)), new DataTableCellItem("size", "", typeof(double)) };
@@ -157,7 +161,7 @@ namespace qualelia.DBSyncPlugin.Tests
             Assert.Equal("DELETE FROM deFile  WHERE valid = 0", SqlStmtBuilder.BuildStmtDelete(DbProviderEnum.Postgres, "deFile", "valid", "0"));
 
             Assert.Equal("ALTER TABLE [deFile] ADD [valid] int NULL", SqlStmtBuilder.BuildStmtAddNumericalColumn(DbProviderEnum.MsSql, "deFile", "valid", "System.Int32"));
-            Assert.Equal("ALTER TABLE deFile ADD valid DECIMAL", SqlStmtBuilder.BuildStmtAddNumericalColumn(DbProviderEnum.Oracle, "deFile", "valid", "System.Int32"));
+            Assert.Equal("ALTER TABLE deFile ADD valid DECIMAL NULL", SqlStmtBuilder.BuildStmtAddNumericalColumn(DbProviderEnum.Oracle, "deFile", "valid", "System.Int32"));
             Assert.Equal("ALTER TABLE deFile ADD valid INTEGER NULL", SqlStmtBuilder.BuildStmtAddNumericalColumn(DbProviderEnum.MySql, "deFile", "valid", "System.Int32"));
             Assert.Equal("ALTER TABLE deFile ADD valid INTEGER NULL", SqlStmtBuilder.BuildStmtAddNumericalColumn(DbProviderEnum.Postgres, "deFile", "valid", "System.Int32"));
         }

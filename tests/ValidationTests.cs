@@ -5,6 +5,7 @@ using System.Data.Odbc;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using qualelia.DBSyncHost;
 using qualelia.DBSyncPlugin.Plugin.DB_UTILS;
 using qualelia.Plugins;
@@ -99,7 +100,7 @@ namespace qualelia.DBSyncPlugin.Tests
         }
 
         [Fact]
-        public void ScheduledRunMarksEveryRowAndLogsOnMariaDB()
+        public async Task ScheduledRunMarksEveryRowAndLogsOnMariaDB()
         {
             CreateTable(MariaDB, "deFile", 150);
             PluginTask task = NewTask(MariaDB);
@@ -114,6 +115,17 @@ namespace qualelia.DBSyncPlugin.Tests
             string log = File.ReadAllText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"qualelia\qualeliaDatCoordinator\Log", "DBSyncPlugin_deFile_" + task.PluginTaskGuid + ".txt"));
             Assert.Contains("updated column FILE_REFERENCE_VALID in ibatable deFile", log);
             Assert.Contains("processed Rows: 150 / 150", log);
+
+            // a full batch of marks that the database refuses ends the run instead of selecting the batch again and again
+            using (OdbcConnection connection = Open(MariaDB))
+            {
+                new OdbcCommand("UPDATE deFile SET FILE_REFERENCE_VALID = NULL", connection).ExecuteNonQuery();
+                new OdbcCommand("ALTER TABLE deFile ADD CHECK (FILE_REFERENCE_VALID <> 0)", connection).ExecuteNonQuery();
+            }
+            Array.ForEach(Directory.GetFiles(_files), File.Delete);
+            Task<int> run = Task.Run(() => RunInHost(task));
+            Assert.Same(run, await Task.WhenAny(run, Task.Delay(TimeSpan.FromSeconds(60))));
+            Assert.Equal(1, await run);
         }
 
         [Fact]
@@ -139,12 +151,17 @@ namespace qualelia.DBSyncPlugin.Tests
         [Fact]
         public void FilesUnderTheOriginalDirectoryAreLookedForUnderItsReplacement()
         {
-            CreateTable(MariaDB, "deFile", 4, id => @"H:\Archive\" + id + ".dat");
+            CreateTable(MariaDB, "deFile", 4, id => id == 3 ? @"H:\Archive3.dat" : @"H:\Archive\" + id + ".dat");
             PluginTask task = NewTask(MariaDB);
             task.UseDirectoryReplacement = true;
             task.DirectoryOriginal = @"h:\archive";
             task.DirectoryReplace = _files;
 
+            Assert.Equal(0, RunInHost(task));
+            Assert.Equal(EvenFound(4), Marks(MariaDB, "deFile"));
+
+            CreateTable(MariaDB, "deFile", 4, id => @"\\Server\Archive\" + id + ".dat");
+            task.DirectoryOriginal = @"\\server\archive";
             Assert.Equal(0, RunInHost(task));
             Assert.Equal(EvenFound(4), Marks(MariaDB, "deFile"));
         }
@@ -226,6 +243,15 @@ namespace qualelia.DBSyncPlugin.Tests
             Assert.Equal(DbProviderEnum.Postgres, SqlStmtBuilder.GetProviderFromDriver(DbProviderEnum.Odbc, Postgres));
             Assert.Equal(DbProviderEnum.MsSql, SqlStmtBuilder.GetProviderFromDriver(DbProviderEnum.Odbc, "NoSuchDataSource"));
             Assert.Equal(DbProviderEnum.Db2, SqlStmtBuilder.GetProviderFromDriver(DbProviderEnum.Db2, MariaDB));
+            Assert.Equal(DbProviderEnum.Db2, SqlStmtBuilder.GetProviderFromDriver(DbProviderEnum.Odbc, "DBSyncDb2"));
+
+            // a command while the database can't be reached again fails instead of throwing
+            OdbcConnection lost = Open(MariaDB);
+            PluginDBConnection connection = new PluginDBConnection();
+            Assert.True(connection.SetConnection(DbProviderEnum.Odbc, MariaDB, lost));
+            connection.Close();
+            lost.ConnectionString = "DSN=NoSuchDataSource";
+            Assert.Equal(-1, connection.ExecNoQuery("DELETE FROM deFile", true));
 
             PluginTask task = NewTask(MariaDB);
             Assert.IsType<OdbcConnection>(PluginWorker.Connection(task));

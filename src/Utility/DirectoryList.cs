@@ -133,7 +133,7 @@ namespace qualelia.DBSyncPlugin.Utility
 
         private bool CheckFileExistenceWidthDirectoryList(string fileName, string directory)
         {
-            _lastCheckedDirectory = CheckedDirectories.First(dx => dx.Directory.Equals(directory, StringComparison.OrdinalIgnoreCase));
+            _lastCheckedDirectory = KnownValidDirectories.First(dx => dx.Directory.Equals(directory, StringComparison.OrdinalIgnoreCase));
 
             return _lastCheckedDirectory.FileExists(fileName);
         }
@@ -207,10 +207,10 @@ namespace qualelia.DBSyncPlugin.Utility
             {
                 NewMessage(this, new MessageEventArgs(qualelia.Logging.Level.Exception, string.Format("duplicity detected in directorylist {0} ", directory)));
                 //clean list
-                while (CheckedDirectories.Count(t => t.Directory.Equals(directory, StringComparison.OrdinalIgnoreCase)) > 1)
+                while (CheckedDirectories.Count(t => t.Directory.Equals(directory, StringComparison.OrdinalIgnoreCase)) > 0)
                 {
                     var list = CheckedDirectories.Select(t => t.Directory).ToList();
-                    int i = list.LastIndexOf(directory);
+                    int i = list.FindLastIndex(t => t.Equals(directory, StringComparison.OrdinalIgnoreCase));
                     CheckedDirectories.RemoveAt(i);
                 }
                 NewMessage(this, new MessageEventArgs(qualelia.Logging.Level.Info, string.Format("duplicity cleared for {0} ", directory)));

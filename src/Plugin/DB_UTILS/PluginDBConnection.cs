@@ -279,7 +279,7 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
 
         internal bool DeleteRows(string tableName, string columnName, string identValue)
         {
-            string st = SqlStmtBuilder.BuildStmtDelete(DbProviderLogical, tableName, DBUtils.GetQualeliaColumnNameAvailable(), identValue);
+            string st = SqlStmtBuilder.BuildStmtDelete(DbProviderLogical, tableName, columnName, identValue);
             if (st == string.Empty) return false;
             int retValue = ExecNoQuery(st, true);
             NewMessage(this, new MessageEventArgs(Level.Info, string.Format("{0} Rows effected", retValue)));
@@ -310,9 +310,9 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
             int returnvalue = 0;
             if (_connection != null)
             {
-                if (!Connected)
+                if (!Connected && !Connect())
                 {
-                    Connect();
+                    return -1;
                 }
 
                 using (DbCommand cmd = _connection.CreateCommand())

@@ -13,13 +13,13 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
                 case DbProviderEnum.MsSql:
                     return String.Format("Convert(datetime, '{0}' , 120)", value.ToString("yyyy-MM-dd HH:mm:ss"));
                 case DbProviderEnum.Oracle:
-                    return String.Format("TO_DATE( '{0}')", value.ToString("yyyy-MM-dd HH:mm:ss"));
+                    return String.Format("TO_DATE( '{0}', 'YYYY-MM-DD HH24:MI:SS')", value.ToString("yyyy-MM-dd HH:mm:ss"));
                 case DbProviderEnum.MySql:
-                    return String.Format("DATE('{0}')", value.ToString("yyyy-MM-dd HH:mm:ss"));
+                    return String.Format("TIMESTAMP('{0}')", value.ToString("yyyy-MM-dd HH:mm:ss"));
                 case DbProviderEnum.Db2:
-                    return String.Format("TO_DATE( '{0}')", value.ToString("yyyy-MM-dd HH:mm:ss"));
+                    return String.Format("TO_DATE( '{0}', 'YYYY-MM-DD HH24:MI:SS')", value.ToString("yyyy-MM-dd HH:mm:ss"));
                 case DbProviderEnum.SqLite:
-                    return String.Format("DATE('{0}')", value.ToString("yyyy-MM-dd HH:mm:ss"));
+                    return String.Format("DATETIME('{0}')", value.ToString("yyyy-MM-dd HH:mm:ss"));
                 default:
                     return String.Empty;
             }
@@ -79,7 +79,8 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
                 if (driverName.Contains("sqlite")) return DbProviderEnum.SqLite;
                 if (driverName.Contains("mysql") || driverName.Contains("mariadb")) return DbProviderEnum.MySql;
                 if (driverName.Contains("sql server")) return DbProviderEnum.MsSql;
-                if (driverName.Contains("oracle") || driverName.Contains("db2")) return DbProviderEnum.Oracle;
+                if (driverName.Contains("oracle")) return DbProviderEnum.Oracle;
+                if (driverName.Contains("db2")) return DbProviderEnum.Db2;
                 if (driverName.Contains("access")) return DbProviderEnum.MsAccess;
                 if (driverName.Contains("postgres")) return DbProviderEnum.Postgres;
             }
@@ -112,7 +113,7 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
 
                     if (whereConstraint.Length > 0  && topRowsCount > 0) selectString += " AND ";
 
-                    selectString += whereConstraint;
+                    if (whereConstraint.Length > 0) selectString += "(" + whereConstraint + ")";
                 }
                 if (orderConstraint.Length > 0) selectString += " " + orderConstraint;
             }
@@ -153,7 +154,7 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
                 commandString = nullAble ? "NULL" : "NOT NULL";
                 string columnTypeString = "int";
                 if (typeString.Equals(String.Format("{0}", typeof(float)).Replace("String.", ""))) columnTypeString = "float";
-                if (typeString.Equals(String.Format("{0}", typeof(double)).Replace("String.", ""))) columnTypeString = "real";
+                if (typeString.Equals(String.Format("{0}", typeof(double)).Replace("String.", ""))) columnTypeString = "float";
 
                 commandString = "ALTER TABLE [" + tableName + "] ADD [" + columnName + "] " + columnTypeString + " " + commandString;
             }
@@ -161,7 +162,7 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
             {
                 commandString = nullAble ? "NULL" : "NOT NULL";
                 string columnTypeString = "DECIMAL";
-                commandString = "ALTER TABLE " + tableName + " ADD " + columnName + " " + columnTypeString;
+                commandString = "ALTER TABLE " + tableName + " ADD " + columnName + " " + columnTypeString + " " + commandString;
 
             }
             else if (provider == DbProviderEnum.MySql || provider == DbProviderEnum.SqLite || provider == DbProviderEnum.Postgres)
