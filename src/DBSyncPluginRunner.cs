@@ -28,7 +28,7 @@ namespace qualelia.DBSyncPlugin
 
             // turn off messaging because we output gui messages directly on start - leave the directly output commands
             ProgressReportMessage += Rcpt_NewMessage;
-            ProgressReportMessage(this, new MessageEventArgs(Level.Info, PluginDataSerailizer.GetPluginSyncData(data)));
+            ProgressReportMessage(this, new MessageEventArgs(Level.Info, PluginDataSerializer.GetPluginSyncData(data)));
 
             // 2025-05-29
             // now the connection to SQL server db is stored in the plugin's data class - and will be setup in the rcpt_Message method
@@ -67,7 +67,7 @@ namespace qualelia.DBSyncPlugin
             return "";
         }
 
-        public string RunFileReferenceValdation(string datfile, IDBSyncPluginData data)
+        public string RunFileReferenceValidation(string datfile, IDBSyncPluginData data)
         {
             FileValidationHandler fileValidation = new FileValidationHandler();
             this.createInternalUncLogin(data);
@@ -83,16 +83,16 @@ namespace qualelia.DBSyncPlugin
             _indexFileColumns = DBUtils.GetQualeliaColumns(databaseProvider);
 
             // message to dc-master log - short summary about processstep startet
-            ProgressReportMessage(this, new MessageEventArgs(Level.Info, PluginDataSerailizer.GetPluginSyncData(data)));
+            ProgressReportMessage(this, new MessageEventArgs(Level.Info, PluginDataSerializer.GetPluginSyncData(data)));
 
             // loop for index tables available in the database
             float delta = (float)(1.0 / Convert.ToSingle(_indexTablesAndDeleteNonExistingFileReferences.Count));
             int progressValue = 0;
             int processedRowsSum = 0;
 
-            foreach (Tuple<string, bool> stuptlTblsDeleteItems in _indexTablesAndDeleteNonExistingFileReferences)
+            foreach (Tuple<string, bool> indexTableItem in _indexTablesAndDeleteNonExistingFileReferences)
             {
-                string qualeliaTableName = stuptlTblsDeleteItems.Item1;
+                string qualeliaTableName = indexTableItem.Item1;
                 ProgressReportMessage(this, new MessageEventArgs(Level.Info, string.Format("{0}: {1} % ", data.Name, (int)(100 * progressValue * delta))));
 
                 if (string.IsNullOrEmpty(qualeliaTableName))
@@ -105,7 +105,7 @@ namespace qualelia.DBSyncPlugin
                 bool bUseDirectoryReplace = data.UseDirectoryReplacement && !string.IsNullOrEmpty(data.DirectoryOriginal);
 
                 List<Tuple<int, bool>> lstRows = new List<Tuple<int, bool>>();
-                bool deleteInvalidReferencesFromIndexTable = stuptlTblsDeleteItems.Item2;
+                bool deleteInvalidReferencesFromIndexTable = indexTableItem.Item2;
 
                 // // open db connection (if available ...)
                 if (!_connection.Connected)

@@ -20,7 +20,7 @@ namespace qualelia.DBSyncPlugin
 
         bool m_started;
 
-        DBSyncPluginRunner m_syncData;
+        DBSyncPluginRunner m_runner;
 
         FileLogger m_logger;
 
@@ -56,7 +56,7 @@ namespace qualelia.DBSyncPlugin
             {
                 m_data = m_dataToApply;
                 m_dataToApply = null;
-                m_error = m_syncData.Initialize(m_data, m_logger);
+                m_error = m_runner.Initialize(m_data, m_logger);
                 if (!string.IsNullOrEmpty(m_error))
                 {
                     return false;
@@ -65,7 +65,7 @@ namespace qualelia.DBSyncPlugin
             
             try
             {
-                m_error = m_syncData.RunFileReferenceValdation(datFile, m_data);
+                m_error = m_runner.RunFileReferenceValidation(datFile, m_data);
             }
             catch (Exception e)
             {
@@ -113,9 +113,9 @@ namespace qualelia.DBSyncPlugin
                 return m_started;
             }
                         
-            m_syncData = new DBSyncPluginRunner();
+            m_runner = new DBSyncPluginRunner();
 
-            m_error = m_syncData.Initialize(m_data, m_logger);
+            m_error = m_runner.Initialize(m_data, m_logger);
             
             m_started = string.IsNullOrEmpty(m_error);
             return m_started;
@@ -131,8 +131,8 @@ namespace qualelia.DBSyncPlugin
             
             if(m_started)
             {
-                m_syncData.Dispose();
-                m_syncData = null;                
+                m_runner.Dispose();
+                m_runner = null;                
             }
             m_started = false;
             return true;
@@ -158,7 +158,7 @@ namespace qualelia.DBSyncPlugin
 
         public int TimesCalled { get => m_timesCalled; set => m_timesCalled = value; }
         public DateTime Created { get => m_created; set => m_created = value; }
-        public static string TestConnecton(IDBSyncPluginData sdt)
+        public static string TestConnection(IDBSyncPluginData sdt)
         {
             using (DbConnection Conn = Connection(sdt))
             {

@@ -259,7 +259,7 @@ namespace qualelia.DBSyncPlugin.Tests
             task.DbNamedServer = true;
             task.DbServer = "localhost,1";
             Assert.Contains("Data Source=localhost,1", Assert.IsType<SqlConnection>(PluginWorker.Connection(task)).ConnectionString);
-            Assert.StartsWith("Connection to the database failed: ", PluginWorker.TestConnecton(task));
+            Assert.StartsWith("Connection to the database failed: ", PluginWorker.TestConnection(task));
         }
     }
 }

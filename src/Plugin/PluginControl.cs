@@ -64,7 +64,7 @@ namespace qualelia.DBSyncPlugin.Plugin
         {
             PluginTask task = new PluginTask();
             GetData(task);
-            lbl_testResult.Text = PluginWorker.TestConnecton(task);
+            lbl_testResult.Text = PluginWorker.TestConnection(task);
         }
     }
 }

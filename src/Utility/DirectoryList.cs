@@ -115,7 +115,7 @@ namespace qualelia.DBSyncPlugin.Utility
                 valid = true;
                 if (already_in_list)
                 {
-                    fileExists = CheckFileExistenceWidthDirectoryList(fileName, directory);
+                    fileExists = CheckFileExistenceWithDirectoryList(fileName, directory);
                 }
                 else
                 {
@@ -131,7 +131,7 @@ namespace qualelia.DBSyncPlugin.Utility
             return fileExists;
         }
 
-        private bool CheckFileExistenceWidthDirectoryList(string fileName, string directory)
+        private bool CheckFileExistenceWithDirectoryList(string fileName, string directory)
         {
             _lastCheckedDirectory = KnownValidDirectories.First(dx => dx.Directory.Equals(directory, StringComparison.OrdinalIgnoreCase));
 

@@ -8,13 +8,13 @@ namespace qualelia.DBSyncPlugin.Utility
         public Level Level { get; set; }
         public string Text { get; set; }
 
-        public DateTime Occurence { get; set; }
+        public DateTime Occurrence { get; set; }
 
         public MessageEventArgs()
         {
             Level = Level.Info;
             Text = "";
-            Occurence = DateTime.Now;
+            Occurrence = DateTime.Now;
         }
 
         public MessageEventArgs(Level level, string msgText) : this()
@@ -25,7 +25,7 @@ namespace qualelia.DBSyncPlugin.Utility
 
         internal string GetMessage()
         {
-            return string.Format("{0} - {1}: {2}", Occurence, Level.ToString(), Text);
+            return string.Format("{0} - {1}: {2}", Occurrence, Level.ToString(), Text);
         }
     }
 }

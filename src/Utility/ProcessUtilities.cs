@@ -31,8 +31,8 @@ namespace qualelia.DBSyncPlugin.Utility
 
         public static bool isDatCoordinatorInstalledAsService()
         {
-            string servidceName = "qualeliaDatCoordinatorService";
-            if (ServiceController.GetServices(Environment.MachineName).Count(sv => sv.ServiceName.Equals(servidceName)) > 0)
+            string serviceName = "qualeliaDatCoordinatorService";
+            if (ServiceController.GetServices(Environment.MachineName).Count(sv => sv.ServiceName.Equals(serviceName)) > 0)
             {
                 return true;
             }

@@ -28,19 +28,19 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
 
         internal static string RegistryReadDriverName(string dbName)
         {
-            RegistryKey appx = null;
+            RegistryKey odbcKey = null;
 
             string[] keyListStrings = null;
             string driverName = "";
 
-            RegistryKey oRegkey = null;
-            RegistryKey oRegkey2 = null;
+            RegistryKey localMachineKey = null;
+            RegistryKey dataSourcesKey = null;
             try
             {
-                oRegkey = Microsoft.Win32.Registry.LocalMachine;
-                appx = oRegkey.OpenSubKey(@"SOFTWARE").OpenSubKey("ODBC");
-                oRegkey2 = appx.OpenSubKey("ODBC.INI").OpenSubKey("ODBC Data Sources");
-                keyListStrings = oRegkey2.GetValueNames();
+                localMachineKey = Microsoft.Win32.Registry.LocalMachine;
+                odbcKey = localMachineKey.OpenSubKey(@"SOFTWARE").OpenSubKey("ODBC");
+                dataSourcesKey = odbcKey.OpenSubKey("ODBC.INI").OpenSubKey("ODBC Data Sources");
+                keyListStrings = dataSourcesKey.GetValueNames();
 
             }
             catch
@@ -55,10 +55,10 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
                 {
                     if (keyStr == dbName)
                     {
-                        RegistryKey subKey = appx.OpenSubKey("ODBC.INI").OpenSubKey(keyStr);
+                        RegistryKey subKey = odbcKey.OpenSubKey("ODBC.INI").OpenSubKey(keyStr);
                         try
                         {
-                            driverName = oRegkey2.GetValue(keyStr).ToString();
+                            driverName = dataSourcesKey.GetValue(keyStr).ToString();
                         }
                         catch { }
 
@@ -300,7 +300,7 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
             return returnString;
         }
 
-        internal static string BuildStmtUpdate(DbProviderEnum DbProviderLogical, string tableName, string columnName, string updateValue)
+        internal static string BuildStmtUpdate(DbProviderEnum provider, string tableName, string columnName, string updateValue)
         {
             string returnString = "UPDATE " + tableName + " SET " + columnName + " = " + updateValue; 
 

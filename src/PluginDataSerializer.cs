@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace qualelia.DBSyncPlugin
 {
-    public class PluginDataSerailizer
+    public class PluginDataSerializer
     {
         public static string GetPluginSyncData(IDBSyncPluginData data)
         {
@@ -11,7 +11,7 @@ namespace qualelia.DBSyncPlugin
                 return "no data";
             }
 
-            List<string> stuff = new List<string>()
+            List<string> dataLines = new List<string>()
             {
                 "IFileValidationPluginData: ",
                 $" {nameof(IDBSyncPluginData.Name)}: {data.Name} ;",
@@ -29,10 +29,10 @@ namespace qualelia.DBSyncPlugin
                 $" {nameof(IDBSyncPluginData.DirectoryReplace)}: {data.DirectoryReplace} ;",
                 $" {nameof(IDBSyncPluginData.UNCLogin)}: {data.UNCLogin} ;"
             };
-            string stuffOut = "";
-            stuff.ForEach(x => stuffOut += x);
+            string dataOut = "";
+            dataLines.ForEach(x => dataOut += x);
 
-            return stuffOut;
+            return dataOut;
         }
     }
 }
