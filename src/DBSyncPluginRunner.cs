@@ -86,7 +86,7 @@ namespace qualelia.DBSyncPlugin
             ProgressReportMessage(this, new MessageEventArgs(Level.Info, PluginDataSerializer.GetPluginSyncData(data)));
 
             // loop for index tables available in the database
-            float delta = (float)(1.0 / Convert.ToSingle(_indexTablesAndDeleteNonExistingFileReferences.Count));
+            float delta = 1.0f / _indexTablesAndDeleteNonExistingFileReferences.Count;
             int progressValue = 0;
             int processedRowsSum = 0;
 
@@ -193,8 +193,8 @@ namespace qualelia.DBSyncPlugin
                         // // row with id as valid file
                         List<string> validFilesDeFileId = lstRows.Where(fx => fx.Item2).Select(fid => fid.Item1.ToString()).ToList();
                         // // // update output table with flag set - default filevalidation
-                        IDataTableCellItem tableCellItem = new DataTableCellItem(DBUtils.GetQualeliaColumnNameAvailable(), "1", Type.GetType("System.Int32")); // col, new Int32
-                                                                                                                                                       // update for good ones .. status 1
+                        IDataTableCellItem tableCellItem = new DataTableCellItem(DBUtils.GetQualeliaColumnNameAvailable(), "1", typeof(int));
+                        // update for good ones .. status 1
                         if (validFilesDeFileId.Count > 0)
                         {
                             if (!_connection.UpdateRows(qualeliaTableName, new List<IDataTableCellItem>() { tableCellItem }, DBUtils.GetQualeliaColumnNameFileId(databaseProvider), validFilesDeFileId))

@@ -87,7 +87,7 @@ namespace qualelia.DBSyncPlugin
                 string logFileBaseName = string.Format("DBSyncPlugin{0}_{1}",taskName, m_data.PluginTaskGuid);
                 string logFile = Path.Combine(logDir, logFileBaseName + ".txt");
                 
-                if (m_logger is object && m_logger.IsOpen)
+                if (m_logger != null && m_logger.IsOpen)
                     m_logger.Close();
                 FileBackup.Backup(logFile, Path.GetDirectoryName(logFile), logFileBaseName, 1, 10);
 
@@ -123,7 +123,7 @@ namespace qualelia.DBSyncPlugin
 
         public bool OnStop()
         {
-            if (m_logger is object && m_logger.IsOpen)
+            if (m_logger != null && m_logger.IsOpen)
             {
                 m_logger.Close();
                 m_logger = null;

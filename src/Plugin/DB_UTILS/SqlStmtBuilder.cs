@@ -55,7 +55,6 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
                 {
                     if (keyStr == dbName)
                     {
-                        RegistryKey subKey = odbcKey.OpenSubKey("ODBC.INI").OpenSubKey(keyStr);
                         try
                         {
                             driverName = dataSourcesKey.GetValue(keyStr).ToString();
@@ -153,8 +152,8 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
             {
                 commandString = nullAble ? "NULL" : "NOT NULL";
                 string columnTypeString = "int";
-                if (typeString.Equals(String.Format("{0}", typeof(float)).Replace("String.", ""))) columnTypeString = "float";
-                if (typeString.Equals(String.Format("{0}", typeof(double)).Replace("String.", ""))) columnTypeString = "float";
+                if (typeString.Equals(typeof(float).ToString())) columnTypeString = "float";
+                if (typeString.Equals(typeof(double).ToString())) columnTypeString = "float";
 
                 commandString = "ALTER TABLE [" + tableName + "] ADD [" + columnName + "] " + columnTypeString + " " + commandString;
             }
@@ -169,8 +168,8 @@ namespace qualelia.DBSyncPlugin.Plugin.DB_UTILS
             {
                 commandString = nullAble ? "NULL" : "NOT NULL";
                 string columnTypeString = "INTEGER";
-                if (typeString.Equals(String.Format("{0}", typeof(float)).Replace("String.", ""))) columnTypeString = "FLOAT";
-                if (typeString.Equals(String.Format("{0}", typeof(double)).Replace("String.", ""))) columnTypeString = "DOUBLE";
+                if (typeString.Equals(typeof(float).ToString())) columnTypeString = "FLOAT";
+                if (typeString.Equals(typeof(double).ToString())) columnTypeString = "DOUBLE";
                 commandString = "ALTER TABLE " + tableName + " ADD " + columnName + " " + columnTypeString + " " + commandString;
 
             }
